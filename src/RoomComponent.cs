@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component, no behaviour of its own.
+/// </summary>
+public class RoomComponent : MonoBehaviour
+{
+}
