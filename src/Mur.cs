@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Wall placed by the RoomBuilder; no behaviour of its own.
+/// </summary>
+public class Mur : MonoBehaviour
+{
+}
