@@ -136,17 +136,16 @@ public class Room : MonoBehaviour
             roomState = RoomState.HighDamage;
         }
 
+        // Coords are assigned first, so the steps below read the room's own coordinates.
+        roomCoords = _roomCoords;
         UpdateRoomMesh(_roomData);
         ListenToDoors();
         GetComponent<RoomBuilder>().BuildFromDefinition(this, _roomData.roomDefinition);
         iAManager.InitiateIA(_roomData.maxNumberOfBeezInRoom);
         FindHoneyInRoom();
-        // Coords are assigned last, so Coords still holds the serialized value during the steps
-        // above.
-        roomCoords = _roomCoords;
         
         int distance = HexDirectionExtensions.Distance(_roomCoords, _treasureCoords);
-        
+        roomIndicator.text = distance.ToString();
     }
 
     /// <summary>
