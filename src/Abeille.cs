@@ -88,8 +88,6 @@ public class Abeille : MonoBehaviour
 
         spotLight = GetComponentInChildren<Light>();
         navAgent.speed = speedPatrouille;
-
-        anim.Walk();
     }
 
     public virtual void InitialiseAbeille()

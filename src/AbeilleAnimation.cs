@@ -54,6 +54,9 @@ public class AbeilleAnimation : MonoBehaviour
         {
             skeletonAnimation.skeleton.SetSkin("Happy");
         }
+
+        // The walk starts here, once the animation state has been fetched.
+        Walk();
     }
     [ContextMenu("Walk")]
     public void Walk()

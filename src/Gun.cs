@@ -37,7 +37,8 @@ public class Gun : MonoBehaviour
     [ContextMenu("Shoot")]
     public void Shoot()
     {
-        if (gunState != GunState.Idle)
+        // A shot already playing is not restarted.
+        if (gunState != GunState.Shoot)
         {
             gunState = GunState.Shoot;
             var tE =spineAnimationState.SetAnimation(0, shootAnim, false);
