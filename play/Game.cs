@@ -241,7 +241,7 @@ public static class Game
             .Set("dieAnim", "die").Set("walkAnim", "walk").Set("hurtAnim", "hurt").Set("zapAnim", "zap").Set("attackAnim", "attack");
         var target = Engine.Template("Target");
         target.transform.position = Vector3.up;
-        Trigger(target, 0.5f);
+        Trigger(target, 0.1f);
         var abeille = bee.AddComponent<Abeille>().Set("rotationReference", visual.transform)
             .Set("beezDeathsSfx", new List<AudioClip> { Clip("BeeDeath1"), Clip("BeeDeath2") });
         abeille.layerVision = Mask(PlayerLayer, WallLayer);

@@ -28,3 +28,15 @@ public static class Hive
 
     public static Player Player => Object.FindObjectOfType<Player>();
 }
+
+public static class Pad
+{
+    static string F(float _value) => _value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+
+    /// <summary>A stick pushed toward a world direction, as a line's words.</summary>
+    public static string Stick(string _stick, Vector3 _direction)
+    {
+        var d = new Vector3(_direction.x, 0f, _direction.z).normalized;
+        return $"{_stick}H_P1={F(d.x)} {_stick}V_P1={F(d.z)}";
+    }
+}
