@@ -35,8 +35,6 @@ namespace UnityEngine
             y = _y;
             z = _z;
         }
-
-        public override string ToString() => $"({x}, {y}, {z})";
     }
 
     public struct Vector3
@@ -171,7 +169,6 @@ namespace UnityEngine
     public static class Mathf
     {
         public static int Abs(int _value) => Math.Abs(_value);
-        public static float Abs(float _value) => Math.Abs(_value);
     }
 
     public struct Color

@@ -114,7 +114,6 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public Transform transform { get; internal set; }
-        public GameObject gameObject => transform.gameObject;
     }
 
     public struct RaycastHit
