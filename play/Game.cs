@@ -72,7 +72,7 @@ public static class Game
         return string.Join(" ", status);
     }
 
-    static string AnimationName(Spine.AnimationState _state) => _state?.GetCurrent(0)?.Animation.Name ?? "-";
+    public static string AnimationName(Spine.AnimationState _state) => _state?.GetCurrent(0)?.Animation.Name ?? "-";
 
     static void BuildBoot()
     {

@@ -7,7 +7,7 @@ using Xunit;
 
 public class BeeTests
 {
-    static string Animation(Abeille _bee) => _bee.GetComponentInChildren<AbeilleAnimation>().spineAnimationState.GetCurrent(0).Animation.Name;
+    static string Animation(Abeille _bee) => Game.AnimationName(_bee.GetComponentInChildren<AbeilleAnimation>().spineAnimationState);
 
     static Abeille Nearest(Vector3 _position) => Hive.Current.GetComponentsInChildren<Abeille>().OrderBy(b => Vector3.Distance(b.transform.position, _position)).First();
 
@@ -78,7 +78,7 @@ public class BeeTests
         Assert.Equal(new[] { Color.white, Color.yellow, Color.red }, colours.Distinct().Take(3));
         Assert.Contains("attack", animations);
         var dead = killed.Single();
-        Assert.Equal("die_empty", player.GetComponent<PlayerMovement>().spineAnimationState.GetCurrent(0).Animation.Name);
+        Assert.Equal("die_empty", Game.AnimationName(player.GetComponent<PlayerMovement>().spineAnimationState));
         Assert.StartsWith("BeeDeath", dead.GetComponent<AudioSource>().played.Single().name);
         Assert.Equal("Dead", Engine.StateOf(dead.GetComponent<Animator>()));
         var chain = new List<string>();

@@ -26,8 +26,7 @@ public class ChangeRoomTests
     public void ClosedDoorKeepsThePlayerInTheRoom()
     {
         Hive.Enter();
-        var outward = Game.Outward(HexDirection.TopLeft);
-        Game.Play($"140 LeftStickH_P1={outward.x.ToString(System.Globalization.CultureInfo.InvariantCulture)} LeftStickV_P1={outward.z.ToString(System.Globalization.CultureInfo.InvariantCulture)}");
+        Game.Play("140 " + Pad.Stick("LeftStick", Game.Outward(HexDirection.TopLeft)));
         Assert.Equal(new Vector2Int(2, 0), Hive.Current.Coords);
         Assert.True(Vector3.Distance(Hive.Room(new Vector2Int(2, 0)).GetDoorFromDirection(HexDirection.TopLeft).transform.position, Hive.Player.transform.position) < 3f);
     }

@@ -22,7 +22,7 @@ public class HoneyTests
         Assert.Equal(1f, fill.fillAmount);
         var player = Hive.Player;
         Assert.Equal(HoneyLevel.Medium, player.HoneyLevel);
-        Assert.Equal("idle_medium", player.GetComponent<PlayerMovement>().spineAnimationState.GetCurrent(0).Animation.Name);
+        Assert.Equal("idle_medium", Game.AnimationName(player.GetComponent<PlayerMovement>().spineAnimationState));
         Assert.Equal("1", Game.HoneyLabel.text);
         Assert.Contains("Vide", source.GetComponent<Animator>().triggers);
         Assert.Equal("HoneyCollected", source.GetComponent<AudioSource>().played.Single().name);
@@ -49,6 +49,6 @@ public class HoneyTests
             Assert.Equal((i + 1).ToString(), Game.HoneyLabel.text);
         }
         Game.Play("5 LeftStickH_P1=1");
-        Assert.Equal("walk_medium", player.GetComponent<PlayerMovement>().spineAnimationState.GetCurrent(0).Animation.Name);
+        Assert.Equal("walk_medium", Game.AnimationName(player.GetComponent<PlayerMovement>().spineAnimationState));
     }
 }

@@ -18,7 +18,7 @@ public class ShootTests
         Assert.True(Vector3.Distance(player.transform.position + aim * 2.1f, projectile.transform.position) < 0.01f);
         Assert.Equal(1.1f, projectile.transform.localScale.x, 2);
         var gun = player.GetComponentInChildren<Gun>();
-        Assert.Equal("shoot", gun.spineAnimationState.GetCurrent(0).Animation.Name);
+        Assert.Equal("shoot", Game.AnimationName(gun.spineAnimationState));
         Assert.StartsWith("Shoot", player.GetComponent<AudioSource>().played.Single().name);
         Game.Play("240 " + Pad.Stick("RightStick", aim));
         Assert.False(projectile == null);
@@ -49,7 +49,7 @@ public class ShootTests
         }
         var impact = Object.FindObjectOfType<ParticleManager>().GetComponentInChildren<ParticleSystem>().plays.Single();
         Assert.True(Vector3.Distance(impact, killed.Single().transform.position) < 1.1f);
-        Assert.Equal("hurt", killed[0].GetComponentInChildren<AbeilleAnimation>().spineAnimationState.GetCurrent(0).Animation.Name);
+        Assert.Equal("hurt", Game.AnimationName(killed[0].GetComponentInChildren<AbeilleAnimation>().spineAnimationState));
         var positions = Dispenser.ProjectileHolder.GetComponentsInChildren<Projectile>().ToDictionary(p => p, p => p.transform.position.ToString());
         Game.Play("1");
         var stopped = positions.Keys.Single(p => p.transform.position.ToString() == positions[p]);

@@ -1,11 +1,10 @@
-using System.Globalization;
 using StandIn;
 using UnityEngine;
 using Xunit;
 
 public class WalkTests
 {
-    static string Animation(Player _player) => _player.GetComponent<PlayerMovement>().spineAnimationState.GetCurrent(0).Animation.Name;
+    static string Animation(Player _player) => Game.AnimationName(_player.GetComponent<PlayerMovement>().spineAnimationState);
 
     static Vector3 Mirror(Player _player) => _player.transform.GetChild(0).localScale;
 
