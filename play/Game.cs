@@ -149,7 +149,6 @@ public static class Game
         foreach (RoomMeshType type in Enum.GetValues(typeof(RoomMeshType)))
         {
             var mesh = Engine.Child(room, "Mesh " + type);
-            mesh.SetActive(false);
             meshes.Add(mesh.AddComponent<RoomMesh>());
             meshes.Last().roomMeshType = type;
         }

@@ -152,8 +152,8 @@ public class PlayerMovement : MonoBehaviour
     }
 
     /// <summary>
-    /// Replays the current state's animation for the current honey level, once. It throws while the
-    /// state is still None.
+    /// Replays the current state's animation for the current honey level; idle and walk loop, the
+    /// death plays once. It throws while the state is still None.
     /// </summary>
     public void UpdateAnim()
     {
@@ -161,11 +161,11 @@ public class PlayerMovement : MonoBehaviour
         {
             case PlayerState.Idle:
                 string idleAnim = GetIdleAnimFromHoneyLevel(HoneyLevel);
-                spineAnimationState.SetAnimation(0, idleAnim, false);
+                spineAnimationState.SetAnimation(0, idleAnim, true);
                 break;
             case PlayerState.Walk:
                 string walkAnim = GetWalkAnimFromHoneyLevel(HoneyLevel);
-                spineAnimationState.SetAnimation(0, walkAnim, false);
+                spineAnimationState.SetAnimation(0, walkAnim, true);
                 break;
             case PlayerState.Die:
                 string dieAnim = GetDieAnimFromHoneyLevel(HoneyLevel);

@@ -61,8 +61,7 @@ public class Room : MonoBehaviour
     }
 
     /// <summary>
-    /// Enables only the mesh matching the definition; meshes after the match are left in their
-    /// current state because the loop stops there.
+    /// Enables only the mesh matching the definition and disables the others.
     /// </summary>
     private void UpdateRoomMesh(RoomData _roomData)
     {
@@ -72,10 +71,6 @@ public class Room : MonoBehaviour
             Debug.Log(_roomData.roomDefinition.roomMeshType);
             bool isCorrectMesh = mesh.roomMeshType == _roomData.roomDefinition.roomMeshType;
             mesh.gameObject.SetActive(isCorrectMesh);
-            if(isCorrectMesh)
-            {
-                break;
-            }
         }
     }
 

@@ -108,7 +108,10 @@ public class SourceMiel : MonoBehaviour
         Player player = other.GetComponentInChildren<Player>();
         if (player != null)
         {
-            animator.SetTrigger("Plein");
+            if (hasHoneyLeft)
+            {
+                animator.SetTrigger("Plein");
+            }
             // Leaving the trigger resets the jar fill to empty.
             images[1].fillAmount = 0f;
         }

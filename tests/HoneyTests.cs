@@ -23,6 +23,7 @@ public class HoneyTests
         var player = Hive.Player;
         Assert.Equal(HoneyLevel.Medium, player.HoneyLevel);
         Assert.Equal("idle_medium", Game.AnimationName(player.GetComponent<PlayerMovement>().spineAnimationState));
+        Assert.True(player.GetComponent<PlayerMovement>().spineAnimationState.GetCurrent(0).Loop);
         Assert.Equal("1", Game.HoneyLabel.text);
         Assert.Contains("Vide", source.GetComponent<Animator>().triggers);
         Assert.Equal("HoneyCollected", source.GetComponent<AudioSource>().played.Single().name);
