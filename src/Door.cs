@@ -16,8 +16,8 @@ public class Door : MonoBehaviour
     {
         // Anything whose parent chain has no Player is ignored, and so is a pass with no listener
         // attached.
-        bool IsHivePawn = _other.GetComponentInParent<Player>() != null && OnDoorPassed != null;
-        if (IsHivePawn)
+        bool isPlayer = _other.GetComponentInParent<Player>() != null && OnDoorPassed != null;
+        if (isPlayer)
         {
             OnDoorPassed.Invoke(hexDirection);
         }

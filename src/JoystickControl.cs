@@ -52,11 +52,11 @@ public class JoystickControl : MonoBehaviour
         if (InputsController.IsPushingLeftStick)
         {
             Vector3 direction = InputsController.LeftStick;
-            float magnitude = direction.sqrMagnitude;
+            float sqrMagnitude = direction.sqrMagnitude;
 
             // Raw stick diagonals can reach a length of about 1.41; anything longer than 1 is
             // scaled down to length 1.
-            if (magnitude > 1f)
+            if (sqrMagnitude > 1f)
             {
                 direction /= direction.magnitude; // Normalizing input so player cannot go faster on "diagonals"
             }

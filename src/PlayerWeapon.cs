@@ -44,11 +44,11 @@ public class PlayerWeapon : MonoBehaviour
         {
             gun.transform.LookAt(gun.transform.position + inputs.RightStick);
             gun.transform.Rotate(0, -90, 0);
-            // Normalises the yaw into 0 to 360; outside 90 to 270 the gun points left and the
+            // Normalises the yaw into 0 to 360; outside 90 to 270 the gun points right and the
             // sprite is left unflipped, otherwise mirrored on Y.
             float angle = (gun.transform.eulerAngles.y + 360) % 360;
-            bool isFacingLeft = angle < 90 || angle > 270;
-            mirrorRef.localScale = isFacingLeft ? Vector3.one : new Vector3(1, -1, 1);
+            bool isFacingRight = angle < 90 || angle > 270;
+            mirrorRef.localScale = isFacingRight ? Vector3.one : new Vector3(1, -1, 1);
 
             bool wasPressed = Input.GetButtonDown(inputs.RightBumper) || Input.GetButtonDown(inputs.RightTrigger) || Input.GetButtonDown(inputs.ButtonA);
 

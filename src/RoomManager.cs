@@ -100,7 +100,7 @@ public class RoomManager : MonoBehaviour
         {
             foreach (HexDirection direction in System.Enum.GetValues(typeof(HexDirection)))
             {
-                bool hasNeighbour = HasNeighBoors(room, direction);
+                bool hasNeighbour = HasNeighbour(room, direction);
                 room.SetDoorState(direction, hasNeighbour);
             }
         }
@@ -132,8 +132,8 @@ public class RoomManager : MonoBehaviour
     {
         bool isOnOddRow = _room.Coords.y % 2 == 1;
         Vector2Int nextRoomCoords = _room.Coords + _exitDirection.ToVector2Int(isOnOddRow);
-        Room roomExited = FindRoomByCoords(nextRoomCoords);
-        SetCurrentRoom(roomExited, _exitDirection.Opposite());
+        Room nextRoom = FindRoomByCoords(nextRoomCoords);
+        SetCurrentRoom(nextRoom, _exitDirection.Opposite());
     }
 
     private void OnMielCollectedCb()
@@ -143,7 +143,7 @@ public class RoomManager : MonoBehaviour
 
     #endregion
 
-    public bool HasNeighBoors(Room _room, HexDirection _direction)
+    public bool HasNeighbour(Room _room, HexDirection _direction)
     {
         bool isOnOddRow = _room.IsOnOddRow();
         Vector2Int neighbourCoords = _room.Coords + _direction.ToVector2Int(isOnOddRow);

@@ -23,7 +23,7 @@ public static class SceneLoader
         loadedSceneCallback = _callback;
     }
 
-    static void UnloadScene( Scene _sceneLoadad, LoadSceneMode _loadSceneMode )
+    static void UnloadScene( Scene _sceneLoaded, LoadSceneMode _loadSceneMode )
     {
         // Pour éviter que ce soit appelé plusieurs fois
         SceneManager.sceneLoaded -= UnloadScene;
