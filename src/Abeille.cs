@@ -240,10 +240,8 @@ public class Abeille : MonoBehaviour
 
     protected Vector3 RandomLocation()
     {
-        Vector3 target = Vector3.zero;
         // Can pick the same node the bee is already on.
-        target = pathNodes[Random.Range(0, pathNodes.Length)].transform.position;
-        return target;
+        return pathNodes[Random.Range(0, pathNodes.Length)].transform.position;
     }
 
     void TargetLastKnownLocation(Vector3 _targetLocation)
@@ -283,9 +281,7 @@ public class Abeille : MonoBehaviour
 
     protected Vector3 NextLocation()
     {
-        Vector3 target = pathNodes[currentNode].transform.position;
-
-        return target;
+        return pathNodes[currentNode].transform.position;
     }
 
     #endregion

@@ -146,12 +146,10 @@ public class GameController : MonoBehaviour
     {
         GetComponent<AudioSource>().PlayOneShot(menuValidateSfx);
 
-        UnityEngine.Events.UnityAction action = () =>
+        SceneLoader.LoadScene("Intro", () =>
         {
             Debug.Log(string.Empty);
-        };
-
-        SceneLoader.LoadScene("Intro", action);
+        });
     }
 
     void WaitForEndOfIntro()

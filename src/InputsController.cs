@@ -60,9 +60,7 @@ public class InputsController : MonoBehaviour
     public Vector3 CorrectStickAngleFromCamera(Vector3 _direction)
     {
         float cameraHorizontalAngle = Camera.main.transform.eulerAngles.y;
-        var result = Quaternion.Euler(0, cameraHorizontalAngle, 0) * _direction;
-
-        return result;
+        return Quaternion.Euler(0, cameraHorizontalAngle, 0) * _direction;
     }
 
     void GetSticksInput()

@@ -9,7 +9,7 @@ public class OnMainMenu : StateMachineBehaviour
     {
 		bool wasPressed = Input.GetButtonDown(GlobalDispenser.InputsController.ButtonA);
 
-		if(true && wasPressed)
+		if(wasPressed)
 		{
 			animator.GetComponentInParent<GameController>().StartMainMenuAnimation();
 		}

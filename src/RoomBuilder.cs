@@ -129,7 +129,7 @@ public class RoomBuilder : MonoBehaviour
             {
                 // This overload takes world-space position and rotation, so the holder's transform
                 // does not shift placement.
-                GameObject _newGO = (GameObject)Instantiate(_prefab, _position, _rotation, _parentTSF);
+                GameObject _newGO = Instantiate(_prefab, _position, _rotation, _parentTSF);
                 // Replaces the prefab's own scale. It is relative to the holder, so a scaled
                 // holder changes the final size.
                 _newGO.transform.localScale = _scale;

@@ -148,8 +148,7 @@ public class RoomManager : MonoBehaviour
         bool isOnOddRow = _room.IsOnOddRow();
         Vector2Int neighbourCoords = _room.Coords + _direction.ToVector2Int(isOnOddRow);
         Room neighbour = FindRoomByCoords(neighbourCoords);
-        bool hasNeighbour = neighbour != null;
-        return hasNeighbour;
+        return neighbour != null;
     }
 
     /// <summary>
